@@ -1,0 +1,12 @@
+namespace SubPlugin.Statuses
+{
+    /// <summary>
+    /// Status reported back to the platform for a booking.
+    /// </summary>
+    public enum BookingState
+    {
+        Accepted,
+        Declined,
+        Error
+    }
+}

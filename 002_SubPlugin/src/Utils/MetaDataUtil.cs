@@ -1,0 +1,19 @@
+using Grpc.Core;
+
+namespace SubPlugin.Utils
+{
+    public static class MetaDataUtil
+    {
+        /// <summary>
+        /// Every call gets a fresh Metadata holding a single hwid entry.
+        /// </summary>
+        private const string HwidKey = "hwid";
+        
+        public static Metadata GetHwIdMetadata(string hwId)
+        {
+            Metadata metadata = new Metadata();
+            metadata.Add(HwidKey, hwId);
+            return metadata;
+        }
+    }
+}
