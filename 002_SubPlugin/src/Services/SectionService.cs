@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Com.Zenretec.Platform.Protobuf.Dto.Input;
-using Com.Zenretec.Platform.Protobuf.Service.SectionService;
+using static Com.Zenretec.Platform.Protobuf.Service.SectionService;
 using Google.Protobuf;
 using Grpc.Core;
 using Newtonsoft.Json;

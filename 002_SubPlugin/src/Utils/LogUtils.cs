@@ -17,10 +17,10 @@ namespace SubPlugin.Utils
             if (IsTestMode)
                 return;
 
-            if (SubPlugin.SubPluginLogLevel >= LogLevel.Normal)
+            if (SubPlugin.SubPluginLogLevel >= LogLevel.Info)
                 PluginContext.Log.Info(message);
 
-            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Normal)
+            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Info)
                 UdpLogger.SendLog("INFO", message, null, "301");
         }
 
@@ -31,10 +31,10 @@ namespace SubPlugin.Utils
 
             // Debug and the other verbose levels go to the local log as Info with a text prefix,
             // so the local log has no separate severity for them.
-            if (SubPlugin.SubPluginLogLevel >= LogLevel.Verbose)
+            if (SubPlugin.SubPluginLogLevel >= LogLevel.Debug)
                 PluginContext.Log.Info("DEBUG - " + message);
 
-            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Verbose)
+            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Debug)
                 UdpLogger.SendLog("DEBUG", message, null, "301");
         }
 
@@ -44,10 +44,10 @@ namespace SubPlugin.Utils
             if (IsTestMode)
                 return;
 
-            if (SubPlugin.SubPluginLogLevel >= LogLevel.Full)
+            if (SubPlugin.SubPluginLogLevel >= LogLevel.All)
                 PluginContext.Log.Info("FULL - " + message);
 
-            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Full)
+            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.All)
                 UdpLogger.SendLog("FULL", message, null, "301");
         }
 
@@ -56,10 +56,10 @@ namespace SubPlugin.Utils
             if (IsTestMode)
                 return;
 
-            if (SubPlugin.SubPluginLogLevel >= LogLevel.Details)
+            if (SubPlugin.SubPluginLogLevel >= LogLevel.Trace)
                 PluginContext.Log.Info("TRACE - " + message);
 
-            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Details)
+            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Trace)
                 UdpLogger.SendLog("TRACE", message, null, "301");
         }
 
@@ -93,10 +93,10 @@ namespace SubPlugin.Utils
             if (IsTestMode)
                 return;
 
-            if (SubPlugin.SubPluginLogLevel >= LogLevel.Low)
+            if (SubPlugin.SubPluginLogLevel >= LogLevel.Warn)
                 PluginContext.Log.Warn(message);
 
-            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Low)
+            if (SubPlugin.SubPluginRemoteLogLevel >= LogLevel.Warn)
                 UdpLogger.SendLog("WARN", message, null, "301");
         }
 
