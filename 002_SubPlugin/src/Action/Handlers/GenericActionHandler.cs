@@ -93,7 +93,7 @@ namespace SubPlugin.Action.Handlers
                 // the booking's own id.
                 var changeStatusDto = new CoreReserveChangeStatusRequestDto
                 {
-                    Id = action.PatchBooking.Id,
+                    Id = action.PatchBooking?.Id ?? default,
                     State = BookingState.Error,
                     ErrorCode = ErrorCode.Internal
                 };

@@ -1,0 +1,85 @@
+using System.Linq;
+using Resto.Front.Api;
+using SubPlugin.Services;
+using SubPlugin.Utils;
+using Xunit;
+
+namespace SubPlugin.Tests
+{
+    [Collection("plugin")]
+    public class StartupTests
+    {
+        private readonly PluginFixture _fixture;
+
+        public StartupTests(PluginFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        [Fact]
+        public void Run_OnRegisteredPos_SyncsAndSubscribesBeforeReady()
+        {
+            var platform = _fixture.Platform;
+            Assert.True(SubPlugin.IsRegistered);
+            Assert.Equal(_fixture.HwId, SubPlugin.HwId);
+            Assert.Equal("127.0.0.1", UdpLogger.LogServerHost);
+            Assert.Equal(PluginContext.Operations.GetRestaurantSections().Select(s => s.Name),
+                platform.Sections.Select(s => s.Name));
+            PluginFixture.WaitFor(() => platform.Syncs.Any() && platform.ItemSyncs.Any() && platform.SubscriberCount > 0);
+        }
+
+        [Fact]
+        public void GetDllNamesToLoad_NamesTheWindowLibrary()
+        {
+            Assert.Equal(new[] {"FluentWPF.dll"}, _fixture.Plugin.GetDllNamesToLoad());
+        }
+
+        [Fact]
+        public void SectionSync_SendsSchemaAndUploadsImageInChunks()
+        {
+            var hall = _fixture.Platform.Sections.Single(s => s.Name == "Main hall");
+            var checksum = FileUtils.CalculateMd5(_fixture.Image);
+            Assert.Equal(3, hall.Tables.Count);
+            Assert.Equal(hall.Id, hall.Schema.Id);
+            Assert.Single(hall.Schema.Marks);
+            Assert.Equal(checksum, hall.Schema.Images.Single().Checksum);
+            Assert.Equal(hall.Tables[0].Id, hall.Schema.Tables.Single().Table.Id);
+            Assert.Single(hall.Schema.Rectangles);
+            Assert.Single(hall.Schema.Ellipses);
+            Assert.Null(_fixture.Platform.Sections.Single(s => s.Name == "Terrace").Schema);
+
+            // 10000 bytes go out as three chunks that the platform joins and checks against the MD5.
+            PluginFixture.WaitFor(() => _fixture.Platform.Images.ContainsKey(checksum));
+            Assert.Equal(_fixture.Image, _fixture.Platform.Images[checksum]);
+        }
+
+        [Fact]
+        public void FirstSyncRounds_CarryThePosData()
+        {
+            PluginFixture.WaitFor(() => _fixture.Platform.Syncs.Any() && _fixture.Platform.ItemSyncs.Any());
+            var sync = _fixture.Platform.Syncs.First();
+            Assert.Contains(sync.Bookings, b => b.Guid == PluginFixture.OpenReserveId.ToString()
+                                                && b.Order.Id == PluginFixture.OrderId.ToString());
+            Assert.Contains(sync.Bookings, b => b.Guid == PluginFixture.ClosedReserveId.ToString()
+                                                && b.CancelReason == Com.Zenretec.Platform.Protobuf.Dto.Input.BookingInDtoV1.Types.CancelReason.NoGuests);
+            Assert.Equal(2, sync.Orders.Count);
+
+            // The deleted item of the closed order is left out.
+            var items = _fixture.Platform.ItemSyncs.First().Items;
+            Assert.Equal(3, items.Count);
+            Assert.Equal(2, items.Count(i => i.OrderId == PluginFixture.OrderId.ToString()));
+        }
+
+        [Fact]
+        public void DebugExport_WritesSectionsAndReservesBesideThePlugin()
+        {
+            DebugExportService.RunExport();
+
+            var path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(SubPlugin).Assembly.Location),
+                "debugExport.json");
+            var text = System.IO.File.ReadAllText(path);
+            Assert.Contains("Main hall", text);
+            Assert.Contains(PluginFixture.OpenReserveId.ToString(), text);
+        }
+    }
+}
