@@ -54,10 +54,16 @@ namespace SubPlugin.Tests
             Plugin = new SubPlugin();
             Task.Run(() => Plugin.Run());
             WaitFor(() => Platform.UdpLines.Any(l => l.Contains("READY TO WORK!")), 60);
+            WaitFor(() => Platform.Syncs.Any() && Platform.ItemSyncs.Any() && Platform.Images.Any());
+            StartupPlatform = Platform;
         }
 
         public InMemoryPos Pos { get; }
         public PlatformServer Platform { get; private set; }
+        /// <summary>
+        /// The platform that saw the start; it keeps what it got after a restart replaces it.
+        /// </summary>
+        public PlatformServer StartupPlatform { get; }
         public SubPlugin Plugin { get; }
         public string HwId { get; }
         public byte[] Image { get; }

@@ -19,13 +19,15 @@ namespace SubPlugin.Tests
         [Fact]
         public void Run_OnRegisteredPos_SyncsAndSubscribesBeforeReady()
         {
-            var platform = _fixture.Platform;
+            var platform = _fixture.StartupPlatform;
             Assert.True(SubPlugin.IsRegistered);
             Assert.Equal(_fixture.HwId, SubPlugin.HwId);
             Assert.Equal("127.0.0.1", UdpLogger.LogServerHost);
             Assert.Equal(PluginContext.Operations.GetRestaurantSections().Select(s => s.Name),
                 platform.Sections.Select(s => s.Name));
-            PluginFixture.WaitFor(() => platform.Syncs.Any() && platform.ItemSyncs.Any() && platform.SubscriberCount > 0);
+            Assert.NotEmpty(platform.Syncs);
+            Assert.NotEmpty(platform.ItemSyncs);
+            PluginFixture.WaitFor(() => _fixture.Platform.SubscriberCount > 0);
         }
 
         [Fact]
@@ -37,7 +39,7 @@ namespace SubPlugin.Tests
         [Fact]
         public void SectionSync_SendsSchemaAndUploadsImageInChunks()
         {
-            var hall = _fixture.Platform.Sections.Single(s => s.Name == "Main hall");
+            var hall = _fixture.StartupPlatform.Sections.Single(s => s.Name == "Main hall");
             var checksum = FileUtils.CalculateMd5(_fixture.Image);
             Assert.Equal(3, hall.Tables.Count);
             Assert.Equal(hall.Id, hall.Schema.Id);
@@ -46,18 +48,16 @@ namespace SubPlugin.Tests
             Assert.Equal(hall.Tables[0].Id, hall.Schema.Tables.Single().Table.Id);
             Assert.Single(hall.Schema.Rectangles);
             Assert.Single(hall.Schema.Ellipses);
-            Assert.Null(_fixture.Platform.Sections.Single(s => s.Name == "Terrace").Schema);
+            Assert.Null(_fixture.StartupPlatform.Sections.Single(s => s.Name == "Terrace").Schema);
 
             // 10000 bytes go out as three chunks that the platform joins and checks against the MD5.
-            PluginFixture.WaitFor(() => _fixture.Platform.Images.ContainsKey(checksum));
-            Assert.Equal(_fixture.Image, _fixture.Platform.Images[checksum]);
+            Assert.Equal(_fixture.Image, _fixture.StartupPlatform.Images[checksum]);
         }
 
         [Fact]
         public void FirstSyncRounds_CarryThePosData()
         {
-            PluginFixture.WaitFor(() => _fixture.Platform.Syncs.Any() && _fixture.Platform.ItemSyncs.Any());
-            var sync = _fixture.Platform.Syncs.First();
+            var sync = _fixture.StartupPlatform.Syncs.First();
             Assert.Contains(sync.Bookings, b => b.Guid == PluginFixture.OpenReserveId.ToString()
                                                 && b.Order.Id == PluginFixture.OrderId.ToString());
             Assert.Contains(sync.Bookings, b => b.Guid == PluginFixture.ClosedReserveId.ToString()
@@ -65,7 +65,7 @@ namespace SubPlugin.Tests
             Assert.Equal(2, sync.Orders.Count);
 
             // The deleted item of the closed order is left out.
-            var items = _fixture.Platform.ItemSyncs.First().Items;
+            var items = _fixture.StartupPlatform.ItemSyncs.First().Items;
             Assert.Equal(3, items.Count);
             Assert.Equal(2, items.Count(i => i.OrderId == PluginFixture.OrderId.ToString()));
         }
