@@ -11,7 +11,7 @@ namespace Platform
     {
         public static int Main(string[] args)
         {
-            int port = 50051, udpPort = 0;
+            var port = 50051;
             var pin = "0000";
             for (var i = 0; i < args.Length; i += 2)
             {
@@ -19,18 +19,17 @@ namespace Platform
                 switch (value == null ? null : args[i])
                 {
                     case "--port" when int.TryParse(value, out port):
-                    case "--udp-port" when int.TryParse(value, out udpPort):
                         break;
                     case "--pin":
                         pin = value;
                         break;
                     default:
-                        Console.Error.WriteLine("Usage: Platform.exe [--port 50051] [--pin 0000] [--udp-port 0]");
+                        Console.Error.WriteLine("Usage: Platform.exe [--port 50051] [--pin 0000]");
                         return 1;
                 }
             }
 
-            var server = new PlatformServer(port, pin, udpPort);
+            var server = new PlatformServer(port, pin);
             server.Start();
             Console.WriteLine($"gRPC on 127.0.0.1:{server.Port}, UDP logs on 127.0.0.1:{server.UdpPort}, PIN {pin}");
 

@@ -21,7 +21,8 @@ using PluginLogLevel = Com.Zenretec.Platform.Protobuf.Dto.Output.PluginLoggingSe
 namespace SubPlugin.Tests
 {
     /// <summary>
-    /// Platform actions as the action queue hands them on: through GenericActionHandler.
+    /// Platform actions as the action queue hands them on: through GenericActionHandler, and once
+    /// from the platform's action stream.
     /// </summary>
     [Collection("plugin")]
     public class ActionTests
@@ -63,12 +64,17 @@ namespace SubPlugin.Tests
             return _fixture.Platform.BookingUpdates.Last(u => u.Id == id);
         }
 
+        /// <summary>
+        /// Sent as the program receives it: pushed by the platform through the plug-in's action
+        /// subscription and queue to the handler.
+        /// </summary>
         [Fact]
         public void Patch_ChangesEveryFieldOfTheReserve()
         {
             var reserve = CreateReserve(Table4, 9);
             var date = new DateTime(2025, 7, 2, 18, 0, 0);
-            _handler.Handle(new PlatformActionOutDtoV1
+            PluginFixture.WaitFor(() => _fixture.Platform.SubscriberCount > 0);
+            _fixture.Platform.Push(new PlatformActionOutDtoV1
             {
                 PatchBooking = new BookingPatchOutDtoV1
                 {
@@ -79,6 +85,9 @@ namespace SubPlugin.Tests
                 }
             });
 
+            // The change is forwarded once it is submitted.
+            PluginFixture.WaitFor(() => _fixture.Platform.Events.Any(e =>
+                e.BookingChanged?.Guid == reserve.Id.ToString() && e.BookingChanged.Persons == 5));
             reserve = Reserve(reserve.Id);
             Assert.Equal(DateTimeUtil.GetDateTimeFromTimestampUniversalUtc(DateTimeUtil.GetSecondsFromDateTime(date)),
                 reserve.EstimatedStartTime);
@@ -135,7 +144,7 @@ namespace SubPlugin.Tests
         }
 
         [Fact]
-        public void Cancel_ClosesTheReserve_AndResentCancelsOfClosedOrMissingReservesAreDropped()
+        public void Cancel_ClosesTheReserve()
         {
             var reserve = CreateReserve(Table5, 8);
             _handler.Handle(new PlatformActionOutDtoV1
@@ -147,19 +156,30 @@ namespace SubPlugin.Tests
             reserve = Reserve(reserve.Id);
             Assert.Equal(ReserveStatus.Closed, reserve.Status);
             Assert.Equal(ReserveCancelReason.Decline, reserve.CancelReason);
+            Assert.DoesNotContain(_fixture.Platform.BookingUpdates, u => u.Id == 31);
+        }
 
-            var closed = Reserve(PluginFixture.ClosedReserveId);
-            foreach (var guid in new[] {closed.Id.ToString(), Guid.NewGuid().ToString()})
+        /// <summary>
+        /// A closed reserve cannot be cancelled: the first cancel fails and is reported as Internal;
+        /// the same cancel resent is dropped.
+        /// </summary>
+        [Fact]
+        public void CancelOfAClosedReserve_ReportsInternalError_UnlessResent()
+        {
+            var before = _fixture.Platform.BookingUpdates.Count(u => u.ErrorCode == BookingErrorCode.Internal);
+            foreach (var resending in new[] {false, true})
             {
                 _handler.Handle(new PlatformActionOutDtoV1
                 {
-                    CancelBooking = new BookingCancelOutDtoV1 {Id = 32, Guid = guid},
-                    Params = new PlatformActionOutDtoV1.Types.ParamsOutDtoV1 {IsResending = true}
+                    CancelBooking = new BookingCancelOutDtoV1 {Id = 32, Guid = PluginFixture.ClosedReserveId.ToString()},
+                    Params = new PlatformActionOutDtoV1.Types.ParamsOutDtoV1 {IsResending = resending}
                 });
             }
 
-            Assert.Equal(ReserveCancelReason.NoGuests, Reserve(closed.Id).CancelReason);
-            Assert.DoesNotContain(_fixture.Platform.BookingUpdates, u => u.Id == 31 || u.Id == 32);
+            var status = _fixture.Platform.BookingUpdates.Where(u => u.ErrorCode == BookingErrorCode.Internal)
+                .Skip(before).Single();
+            Assert.Equal(ProtoBookingState.Error, status.State);
+            Assert.Equal(ReserveCancelReason.NoGuests, Reserve(PluginFixture.ClosedReserveId).CancelReason);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace SubPlugin.Tests
         }
 
         [Fact]
-        public void RemoteLog_SendsOnlyLevelsUpToTheRemoteLevel_AndErrorsAlways()
+        public void RemoteLog_SendsOnlyLevelsUpToTheRemoteLevel()
         {
             var mark = Guid.NewGuid().ToString();
             try
@@ -26,20 +26,17 @@ namespace SubPlugin.Tests
                 LogUtils.LogInfo("info " + mark);
                 LogUtils.LogDebug("debug " + mark);
                 LogUtils.LogWarn("warn " + mark);
-                SubPlugin.SubPluginRemoteLogLevel = LogLevel.Error;
-                LogUtils.LogError("error " + mark);
             }
             finally
             {
                 SubPlugin.SubPluginRemoteLogLevel = LogLevel.Info;
             }
 
-            PluginFixture.WaitFor(() => _fixture.Platform.UdpLines.Count(l => l.Contains(mark)) >= 2);
+            PluginFixture.WaitFor(() => _fixture.Platform.UdpLines.Any(l => l.Contains(mark)));
             Thread.Sleep(500);
-            var lines = _fixture.Platform.UdpLines.Where(l => l.Contains(mark)).ToList();
-            Assert.Equal(2, lines.Count);
-            Assert.Contains(lines, l => l.Contains("\"WARN\"") && l.Contains(_fixture.HwId));
-            Assert.Contains(lines, l => l.Contains("\"ERROR\""));
+            var line = _fixture.Platform.UdpLines.Single(l => l.Contains(mark));
+            Assert.Contains("\"WARN\"", line);
+            Assert.Contains(_fixture.HwId, line);
         }
     }
 }

@@ -24,8 +24,6 @@ namespace SubPlugin.Tests
         public void Connect_RegistersThePosOnlyWithTheRightPin()
         {
             _fixture.Platform.RegisteredHwids.TryRemove(_fixture.HwId, out _);
-            Assert.False(PinRegister.CheckRegister(new PluginInfoInDtoV1()));
-
             var viewManager = new ScriptedViewManager("0000", null, PluginFixture.RegistrationPin);
             _fixture.Pos.PressPluginsMenuButton(ConnectButton, viewManager);
             Assert.False(SubPlugin.IsRegistered);

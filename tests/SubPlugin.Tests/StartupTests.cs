@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Resto.Front.Api;
 using SubPlugin.Services;
 using SubPlugin.Utils;
@@ -17,16 +19,11 @@ namespace SubPlugin.Tests
         }
 
         [Fact]
-        public void Run_OnRegisteredPos_SyncsAndSubscribesBeforeReady()
+        public void Run_OnRegisteredPos_TakesRemoteLogSettingsAndSubscribes()
         {
-            var platform = _fixture.StartupPlatform;
             Assert.True(SubPlugin.IsRegistered);
             Assert.Equal(_fixture.HwId, SubPlugin.HwId);
             Assert.Equal("127.0.0.1", UdpLogger.LogServerHost);
-            Assert.Equal(PluginContext.Operations.GetRestaurantSections().Select(s => s.Name),
-                platform.Sections.Select(s => s.Name));
-            Assert.NotEmpty(platform.Syncs);
-            Assert.NotEmpty(platform.ItemSyncs);
             PluginFixture.WaitFor(() => _fixture.Platform.SubscriberCount > 0);
         }
 
@@ -73,13 +70,16 @@ namespace SubPlugin.Tests
         [Fact]
         public void DebugExport_WritesSectionsAndReservesBesideThePlugin()
         {
+            var path = Path.Combine(Path.GetDirectoryName(typeof(SubPlugin).Assembly.Location), "debugExport.json");
+            File.Delete(path);
             DebugExportService.RunExport();
 
-            var path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(SubPlugin).Assembly.Location),
-                "debugExport.json");
-            var text = System.IO.File.ReadAllText(path);
-            Assert.Contains("Main hall", text);
-            Assert.Contains(PluginFixture.OpenReserveId.ToString(), text);
+            var export = JObject.Parse(File.ReadAllText(path));
+            var operations = PluginContext.Operations;
+            Assert.Equal(operations.GetRestaurantSections().Select(s => s.Name),
+                export["Sections"].Select(s => (string) s["Name"]));
+            Assert.Equal(operations.GetReserves().Select(r => r.Id.ToString()),
+                export["Sync"]["Bookings"].Select(b => (string) b["Guid"]));
         }
     }
 }

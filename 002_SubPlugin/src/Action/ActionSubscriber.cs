@@ -24,7 +24,10 @@ namespace SubPlugin.Action
             _queue = new GenericActionQueue(new GenericActionHandler(hwId));
         }
 
-        public async Task SubscribeAsync(CancellationToken token)
+        /// <summary>
+        /// This is async void, as its caller does not wait for it; every failure is caught inside.
+        /// </summary>
+        public async void SubscribeAsync(CancellationToken token)
         {
             while (!token.IsCancellationRequested)
             {

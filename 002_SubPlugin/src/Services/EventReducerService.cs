@@ -51,11 +51,13 @@ namespace SubPlugin.Services
                         {
                             Send(() => new PluginEventInDtoV1 { OrderChanged = MapUtils.ToDtoPrepaid(order) });
                             // The booking of the order's reserve changes with the order.
-                            var reserve = MapUtils.FindReserve(PluginContext.Operations.GetReserves(), order);
-                            if (reserve != null)
+                            Send(() =>
                             {
-                                Send(() => new PluginEventInDtoV1 { BookingChanged = MapUtils.ToDto(reserve, order) });
-                            }
+                                var reserve = MapUtils.FindReserve(PluginContext.Operations.GetReserves(), order);
+                                return reserve == null
+                                    ? null
+                                    : new PluginEventInDtoV1 { BookingChanged = MapUtils.ToDto(reserve, order) };
+                            });
                         }
                     }
                 }
@@ -63,13 +65,18 @@ namespace SubPlugin.Services
         }
 
         /// <summary>
-        /// A change that cannot be mapped is logged and dropped, so the loop goes on.
+        /// A change that cannot be mapped is logged and dropped, so the loop goes on; no event (null)
+        /// sends nothing.
         /// </summary>
         private static void Send(Func<PluginEventInDtoV1> createEvent)
         {
             try
             {
-                EventSenderService.Send(createEvent());
+                var pluginEvent = createEvent();
+                if (pluginEvent != null)
+                {
+                    EventSenderService.Send(pluginEvent);
+                }
             }
             catch (Exception e)
             {

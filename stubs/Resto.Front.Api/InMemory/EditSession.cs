@@ -68,11 +68,20 @@ namespace Resto.Front.Api.InMemory
             Edit((Reserve) reserve, r => r.Tables = list);
         }
 
-        public void CancelReserve(ReserveCancelReason reason, IReserveStub reserve) => Edit((Reserve) reserve, r =>
+        /// <summary>A closed reserve cannot be edited, so cancelling one throws.</summary>
+        public void CancelReserve(ReserveCancelReason reason, IReserveStub reserve)
         {
-            r.Status = ReserveStatus.Closed;
-            r.CancelReason = reason;
-        });
+            if (((Reserve) reserve).Status == ReserveStatus.Closed)
+            {
+                throw new InvalidOperationException("The reserve is closed and cannot be edited");
+            }
+
+            Edit((Reserve) reserve, r =>
+            {
+                r.Status = ReserveStatus.Closed;
+                r.CancelReason = reason;
+            });
+        }
 
         public void BindReserveToOrder(IReserveStub reserve, IOrderStub order)
         {

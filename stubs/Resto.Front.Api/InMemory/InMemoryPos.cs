@@ -101,8 +101,8 @@ namespace Resto.Front.Api.InMemory
             lock (_lock)
             {
                 return Orders
-                    .Where(o => includeDeleted || o.Status != OrderStatus.Deleted)
-                    .Select(o => includeDeletedItems || o.Items.All(i => !i.Deleted) ? o : o.WithoutDeletedItems())
+                    .Where(o => o.Status != OrderStatus.Deleted)
+                    .Select(o => o.Items.All(i => !i.Deleted) ? o : o.WithoutDeletedItems())
                     .ToList<IOrder>();
             }
         }
@@ -136,11 +136,7 @@ namespace Resto.Front.Api.InMemory
         public void SubmitChanges(IEditSession session, ICredentials credentials)
         {
             Check(credentials);
-            if (!(session is EditSession edit) || edit.Pos != this)
-            {
-                throw new ArgumentException("The session was not created by this POS", nameof(session));
-            }
-
+            var edit = (EditSession) session;
             List<object> changed;
             lock (_lock)
             {

@@ -28,9 +28,6 @@ namespace Resto.Front.Api.InMemory
     internal sealed class PosUser : User
     {
         public string Pin { get; set; }
-
-        /// <summary>Keeps the PIN out of JSON the plug-in writes, such as its trace log of a reserve.</summary>
-        public bool ShouldSerializePin() => false;
     }
 
     internal sealed class Client : IClient
@@ -123,10 +120,11 @@ namespace Resto.Front.Api.InMemory
     {
         private readonly List<IObserver<T>> _observers = new List<IObserver<T>>();
 
+        /// <summary>The plug-in never unsubscribes, so no handle for it is returned.</summary>
         public IDisposable Subscribe(IObserver<T> observer)
         {
             lock (_observers) _observers.Add(observer);
-            return new Unsubscriber(() => { lock (_observers) _observers.Remove(observer); });
+            return null;
         }
 
         public void OnNext(T value)
@@ -134,18 +132,6 @@ namespace Resto.Front.Api.InMemory
             IObserver<T>[] observers;
             lock (_observers) observers = _observers.ToArray();
             foreach (var observer in observers) observer.OnNext(value);
-        }
-
-        private sealed class Unsubscriber : IDisposable
-        {
-            private readonly Action _dispose;
-
-            public Unsubscriber(Action dispose)
-            {
-                _dispose = dispose;
-            }
-
-            public void Dispose() => _dispose();
         }
     }
 }

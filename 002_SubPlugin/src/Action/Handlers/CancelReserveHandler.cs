@@ -29,12 +29,6 @@ namespace SubPlugin.Action.Handlers
                 return;
             }
 
-            if (reserve.Status == ReserveStatus.Closed)
-            {
-                LogUtils.LogInfo($"Reserve {body.Guid} already closed");
-                return;
-            }
-
             var session = PluginContext.Operations.CreateEditSession();
             session.CancelReserve(ReserveCancelReason.Decline, reserve);
             SubPlugin.SubmitChanges(session);

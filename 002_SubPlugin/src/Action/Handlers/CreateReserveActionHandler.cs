@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -19,33 +18,16 @@ using SubPlugin.Utils;
 namespace SubPlugin.Action.Handlers
 {
     /// <summary>
-    /// Shows each create request to the cashier in a confirmation window, one after another, and
-    /// creates the reserve on the tables the cashier confirms.
+    /// Shows each create request to the cashier in a confirmation window of its own, and creates the
+    /// reserve on the tables the cashier confirms.
     /// </summary>
     public class CreateReserveActionHandler : IActionHandler
     {
         private readonly GrpcUtils _grpcUtils;
-        private readonly BlockingCollection<PlatformActionOutDtoV1> _requests =
-            new BlockingCollection<PlatformActionOutDtoV1>();
 
         public CreateReserveActionHandler(GrpcUtils grpcUtils)
         {
             _grpcUtils = grpcUtils;
-            Task.Run(() =>
-            {
-                foreach (var action in _requests.GetConsumingEnumerable())
-                {
-                    try
-                    {
-                        Confirm(action, ShowWindow(action));
-                    }
-                    catch (Exception e)
-                    {
-                        LogUtils.LogError($"Confirmation window error t: {e.GetType()}, m: {e.Message}, s: {e.StackTrace}");
-                        SendError(action.CreateBooking.Id);
-                    }
-                }
-            });
         }
 
         public void Handle(PlatformActionOutDtoV1 action)
@@ -53,10 +35,25 @@ namespace SubPlugin.Action.Handlers
             QueueWindow(action);
         }
 
+        /// <summary>
+        /// Each request's window runs on a task of its own, so a cancel can close any window that is
+        /// open.
+        /// </summary>
         public void QueueWindow(PlatformActionOutDtoV1 action)
         {
             LogUtils.LogInfo($"Queue confirmation window for booking id: {action.CreateBooking.Id}");
-            _requests.Add(action);
+            Task.Run(() =>
+            {
+                try
+                {
+                    Confirm(action, ShowWindow(action));
+                }
+                catch (Exception e)
+                {
+                    LogUtils.LogError($"Confirmation window error t: {e.GetType()}, m: {e.Message}, s: {e.StackTrace}");
+                    SendError(action.CreateBooking.Id);
+                }
+            });
         }
 
         /// <summary>
@@ -126,7 +123,7 @@ namespace SubPlugin.Action.Handlers
         }
 
         /// <summary>
-        /// A failed status report is only logged, so the queue goes on.
+        /// A failed status report is only logged.
         /// </summary>
         private void SendError(long id)
         {
