@@ -663,7 +663,7 @@ namespace SubPlugin
       // Closes the WPF application, if one exists, through a dispatcher call.
       if (Application.Current != null)
       {
-        Dispatcher.CurrentDispatcher.Invoke(() => { Application.Current.Shutdown(); });
+        Application.Current.Dispatcher.Invoke(() => { Application.Current.Shutdown(); });
       }
 
       CoreReserveSenderRun = !disposing;

@@ -57,6 +57,18 @@ namespace SubPlugin.Tests
         }
 
         [Fact]
+        public void ReserveSearchOfAnOrderWithoutReserve_PassesReservesWithoutClient()
+        {
+            var operations = PluginContext.Operations;
+            var session = operations.CreateEditSession();
+            session.CreateReserve(new DateTime(2031, 1, 1, 12, 0, 0), null, new[] {operations.GetRestaurantSections()[1].Tables[1]});
+            SubPlugin.SubmitChanges(session);
+
+            var order = operations.GetOrders(false, false).Single(o => o.Id == PluginFixture.OuterOrderId);
+            Assert.Null(MapUtils.FindReserve(operations.GetReserves(), order));
+        }
+
+        [Fact]
         public void Notice_ArrivesAsMessageEvent_AlsoAfterAFailedSend()
         {
             MessageUtils.WarnMessage("W1", "first notice");

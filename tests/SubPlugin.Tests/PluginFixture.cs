@@ -27,6 +27,8 @@ namespace SubPlugin.Tests
         public static readonly Guid OpenReserveId = new Guid("60000000-0000-0000-0000-000000000001");
         public static readonly Guid ClosedReserveId = new Guid("60000000-0000-0000-0000-000000000002");
         public static readonly Guid OrderId = new Guid("50000000-0000-0000-0000-000000000001");
+        public static readonly Guid OuterOrderId = new Guid("50000000-0000-0000-0000-000000000003");
+        private const string Guests = "40000000-0000-0000-0000-000000000001', '40000000-0000-0000-0000-000000000002";
 
         public PluginFixture()
         {
@@ -34,6 +36,14 @@ namespace SubPlugin.Tests
             var data = JObject.Parse(File.ReadAllText(Path.Combine(directory, "pos.json")));
             Image = Enumerable.Range(0, 10000).Select(i => (byte) (i * 7)).ToArray();
             data["Sections"][0]["Schema"]["ImageElements"][0]["Image"] = Convert.ToBase64String(Image);
+            // Two closed orders of the same two guests, the second inside the first's span.
+            ((JArray) data["Orders"]).Merge(JArray.Parse(@"[
+                {'Id': '" + OuterOrderId + @"', 'Status': 'Closed', 'OpenTime': '2025-05-01T12:00:00',
+                 'CloseTime': '2025-05-01T15:00:00', 'CustomerIds': ['" + Guests + @"'],
+                 'Items': [{'Id': '70000000-0000-0000-0000-000000000005', 'Price': 100, 'ResultSum': 100, 'Amount': 1}]},
+                {'Id': '50000000-0000-0000-0000-000000000004', 'Status': 'Closed', 'OpenTime': '2025-05-01T13:00:00',
+                 'CloseTime': '2025-05-01T14:00:00', 'CustomerIds': ['" + Guests + @"'],
+                 'Items': [{'Id': '70000000-0000-0000-0000-000000000006', 'Price': 30, 'ResultSum': 30, 'Amount': 1}]}]"));
             File.WriteAllText(Path.Combine(directory, "pos.test.json"), data.ToString());
             Pos = InMemoryPos.Load(Path.Combine(directory, "pos.test.json"));
             PluginContext.Initialize(Pos, Pos, new ConsoleLog());

@@ -59,12 +59,15 @@ namespace SubPlugin.Tests
                                                 && b.Order.Id == PluginFixture.OrderId.ToString());
             Assert.Contains(sync.Bookings, b => b.Guid == PluginFixture.ClosedReserveId.ToString()
                                                 && b.CancelReason == Com.Zenretec.Platform.Protobuf.Dto.Input.BookingInDtoV1.Types.CancelReason.NoGuests);
-            Assert.Equal(2, sync.Orders.Count);
+            Assert.Equal(4, sync.Orders.Count);
+            // The nested closed order of two guests is merged into the enclosing one once.
+            Assert.Equal(130, sync.Orders.Single(o => o.Id == PluginFixture.OuterOrderId.ToString()).FullSum);
 
             // The deleted item of the closed order is left out.
             var items = _fixture.StartupPlatform.ItemSyncs.First().Items;
-            Assert.Equal(3, items.Count);
+            Assert.Equal(5, items.Count);
             Assert.Equal(2, items.Count(i => i.OrderId == PluginFixture.OrderId.ToString()));
+            Assert.Equal(2, items.Count(i => i.OrderId == PluginFixture.OuterOrderId.ToString()));
         }
 
         [Fact]

@@ -16,20 +16,25 @@ namespace SubPlugin.MessageBox
         /// </summary>
         public static List<WindowTableDto> ShowDialog(WindowData data)
         {
+            var added = false;
             try
             {
                 WindowReserveConfirmationDialog window = new WindowReserveConfirmationDialog(data);
 
-                if (OpenWindowDictionary.TryAdd(data.ReserveInfoDto.Id, window))
+                added = OpenWindowDictionary.TryAdd(data.ReserveInfoDto.Id, window);
+                if (added)
                 {
                     return window.ShowDialog();
                 }
             }
             finally
             {
-                // The entry is removed even if the dialog throws. When TryAdd fails, this also
-                // removes the entry of the dialog that is already open.
-                OpenWindowDictionary.TryRemove(data.ReserveInfoDto.Id, out _);
+                // The entry is removed even if the dialog throws. When TryAdd fails, the entry of
+                // the dialog that is already open stays.
+                if (added)
+                {
+                    OpenWindowDictionary.TryRemove(data.ReserveInfoDto.Id, out _);
+                }
             }
 
             return null;

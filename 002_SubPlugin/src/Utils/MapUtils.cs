@@ -137,8 +137,8 @@ namespace SubPlugin.Utils
         {
             List<IOrder> result = new();
             
-            // An order listed under several of its customers is added once per matching customer,
-            // so the result can hold duplicates.
+            // An order listed under several of its customers is found once per matching customer,
+            // and is returned once.
             foreach (var customerId in order.CustomerIds)
             {
                 if (dictionary.TryGetValue(customerId, out var orders))
@@ -147,7 +147,7 @@ namespace SubPlugin.Utils
                 }
             }
 
-            return result;
+            return result.Distinct();
         }
         
         public static PluginSyncInDtoV1 ToDto(IEnumerable<IReserve> reserves, List<IOrder> orders)
@@ -305,7 +305,7 @@ namespace SubPlugin.Utils
             // order's open time must fall within 30 seconds of that arrival, and the nearest one
             // is chosen. Returns null when none qualifies.
             var reserve = reserves
-                .Where(reserve => order.CustomerIds.Contains(reserve.Client.Id))
+                .Where(reserve => reserve.Client != null && order.CustomerIds.Contains(reserve.Client.Id))
                 .Where(reserve => reserve.GuestsComingTime != null)
                 .Where(reserve =>
                 {

@@ -180,8 +180,8 @@ namespace SubPlugin.Action.Handlers
                 .Where(res =>
                     res.Id != reserve.Id
                     && res.Tables.Any(t => tables.Contains(t.Id))
-                    && (res.EstimatedStartTime <= date.AddMinutes(duration) &&
-                        res.EstimatedStartTime + res.Duration >= date)
+                    && (res.EstimatedStartTime < date.AddMinutes(duration) &&
+                        res.EstimatedStartTime + res.Duration > date)
                     && res.Status != ReserveStatus.Closed)
                 .ToList();
 
