@@ -148,7 +148,7 @@ namespace SubPlugin
           SetPluginPaths();
 
           Version version = GetType().Assembly.GetName().Version;
-          LogUtils.LogInfo(string.Format("Initializing SubPlugin version {0}", (object) version));
+          LogUtils.LogInfo(string.Format("Initializing SubPlugin version {0}", version));
 
           // Must come before SetLogSettings and the service constructors, which all use HwId.
           HwId = GetHardwareId();
@@ -244,8 +244,8 @@ namespace SubPlugin
         }
         catch (Exception exception)
         {
-          LogUtils.LogError(string.Format("Error in StartUp e = {0}, Trace = {1}", (object) exception,
-            (object) exception.StackTrace));
+          LogUtils.LogError(string.Format("Error in StartUp e = {0}, Trace = {1}", exception,
+            exception.StackTrace));
           Thread.Sleep(30000);
           continue;
         }
@@ -327,9 +327,9 @@ namespace SubPlugin
     /// </summary>
     public void WindowTest()
     {
-      var ab = new CreateReserveActionHandler(new Http.GrpcUtils("http://127.0.0.1"));
+      var handler = new CreateReserveActionHandler(new Http.GrpcUtils("http://127.0.0.1"));
 
-      ab.QueueWindow(new PlatformActionOutDtoV1
+      handler.QueueWindow(new PlatformActionOutDtoV1
       {
         CreateBooking = new BookingCreateOutDtoV1
         {
@@ -390,14 +390,14 @@ namespace SubPlugin
           UdpLogger.LogServerHost = remoteLoggingSettingsOutDtoV1.Ip;
           UdpLogger.LogServerPort = remoteLoggingSettingsOutDtoV1.Port;
 
-          LogUtils.LogInfo(string.Format("Log settings set to host {0}, port {1}", (object) UdpLogger.LogServerHost,
-            (object) UdpLogger.LogServerPort));
+          LogUtils.LogInfo(string.Format("Log settings set to host {0}, port {1}", UdpLogger.LogServerHost,
+            UdpLogger.LogServerPort));
           break;
         }
         catch (RpcException e) when (e.StatusCode == StatusCode.Unavailable || e.StatusCode == StatusCode.Unknown)
         {
           LogUtils.LogError("Error occured when try get log settings. " + string.Format(
-            "Retry count: {0}. GRPC services is unavailable, wait 10 sec", (object) retryCount));
+            "Retry count: {0}. GRPC services is unavailable, wait 10 sec", retryCount));
           Thread.Sleep(10000);
         }
         catch (Exception ex)
@@ -463,9 +463,9 @@ namespace SubPlugin
         PhoneNumberUtil numberUtil = PhoneNumberUtil.GetInstance();
         // This compares the raw requested phone with the stored values, so a difference in
         // formatting alone counts as a new main phone.
-        bool hasHimNewMainPhone = client.Phones.Any(p =>
+        bool hasNewMainPhone = client.Phones.Any(p =>
           p.IsMain && !string.Equals(phone, p.Value));
-        if (!string.Equals(client.Name, name) || hasHimNewMainPhone)
+        if (!string.Equals(client.Name, name) || hasNewMainPhone)
         {
           IEditSession editSession = PluginContext.Operations.CreateEditSession();
 
@@ -622,7 +622,7 @@ namespace SubPlugin
 
       LogUtils.LogInfo("Set PluginUserPin");
 
-      var setPin = RegUtils.CreateAndWritePin(pin);
+      RegUtils.CreateAndWritePin(pin);
 
       LogUtils.LogInfo("PluginUserPin has been set to registry");
     }

@@ -67,7 +67,7 @@ namespace SubPlugin.Http
                 ErrorCode = Map(data.ErrorCode),
                 State = Map(data.State)
             };
-            LogUtils.LogInfo($@"Change booking status. {$@"ID: {data.Id}, GUID: {data.Guid}, "}State: {data.State.ToString()}, ErrorCode: {data.ErrorCode.ToString()}");
+            LogUtils.LogInfo($"Change booking status. ID: {data.Id}, GUID: {data.Guid}, State: {data.State}, ErrorCode: {data.ErrorCode}");
             client.UpdateBookingV1(request,
                 MetaDataUtil.GetHwIdMetadata(_hwId));
         }
@@ -100,13 +100,13 @@ namespace SubPlugin.Http
             switch (state)
             {
                 case BookingState.Accepted:
-                    return Com.Zenretec.Platform.Protobuf.Dto.Input.BookingUpdateInDtoV1.Types.BookingState.Accepted;
+                    return ProtoBookingState.Accepted;
                 case BookingState.Declined:
-                    return Com.Zenretec.Platform.Protobuf.Dto.Input.BookingUpdateInDtoV1.Types.BookingState.Declined;
+                    return ProtoBookingState.Declined;
                 case BookingState.Error:
-                    return Com.Zenretec.Platform.Protobuf.Dto.Input.BookingUpdateInDtoV1.Types.BookingState.Error;
+                    return ProtoBookingState.Error;
                 default:
-                    return Com.Zenretec.Platform.Protobuf.Dto.Input.BookingUpdateInDtoV1.Types.BookingState.Wait;
+                    return ProtoBookingState.Wait;
             }
         }
     }

@@ -72,10 +72,9 @@ namespace SubPlugin.Utils
                         if (_firstFailureTime.HasValue)
                         {
                             // если канал в нерабочем состоянии > 5 минут, то убиваем
-                            var now = DateTime.Now;
                             // The first failing call only starts the clock; replacement happens on
                             // a later call at least five minutes after it, never on a timer.
-                            if (now >= _firstFailureTime?.AddMinutes(ChannelResetTimeoutMinutes))
+                            if (DateTime.Now >= _firstFailureTime.Value.AddMinutes(ChannelResetTimeoutMinutes))
                             {
                                 // Waits up to 30 seconds for shutdown while holding the lock, so
                                 // other callers block meanwhile.
