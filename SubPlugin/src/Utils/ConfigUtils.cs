@@ -16,17 +16,17 @@ namespace SubPlugin.Utils
 		{
 			try
 			{
-				string commonConfigDirectory = SubPlugin.FullConfigFilePath;
-				LogUtils.LogTrace("GetCurrentConfig Try get config from " + commonConfigDirectory);
+				string configFilePath = SubPlugin.FullConfigFilePath;
+				LogUtils.LogTrace("GetCurrentConfig Try get config from " + configFilePath);
 
-				if (!File.Exists(commonConfigDirectory))
+				if (!File.Exists(configFilePath))
 				{
 					LogUtils.LogError($"GetCurrentConfig Can't get current config");
 					return null;
 				}
 
 				// Nothing checks the JSON's shape here, so missing properties keep their defaults.
-				return JsonConvert.DeserializeObject<SubPluginConfiguration>(File.ReadAllText(commonConfigDirectory));
+				return JsonConvert.DeserializeObject<SubPluginConfiguration>(File.ReadAllText(configFilePath));
 			}
 			catch (Exception ex)
 			{
@@ -40,12 +40,12 @@ namespace SubPlugin.Utils
 		{
 			try
 			{
-				string commonConfigDirectory = SubPlugin.FullConfigFilePath;
-				LogUtils.LogTrace($"GetCurrentConfig Try write updated config to {commonConfigDirectory}");
+				string configFilePath = SubPlugin.FullConfigFilePath;
+				LogUtils.LogTrace($"GetCurrentConfig Try write updated config to {configFilePath}");
 
 				// FileMode.Create creates the file or empties it before writing, so the new JSON
 				// replaces the old content instead of being appended.
-				using (var f = new StreamWriter(File.Open(commonConfigDirectory, FileMode.Create)))
+				using (var f = new StreamWriter(File.Open(configFilePath, FileMode.Create)))
 				{
 					f.WriteLine(JsonConvert.SerializeObject(config));
 				}

@@ -1,7 +1,8 @@
 namespace SubPlugin.Utils
 {
     /// <summary>
-    /// Ordered from least to most verbose. Values are compared by equality only.
+    /// Ordered from least to most verbose. A threshold lets its own level and every less verbose
+    /// one through.
     /// </summary>
     public enum LogLevel
     {

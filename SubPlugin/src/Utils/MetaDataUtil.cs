@@ -4,11 +4,11 @@ namespace SubPlugin.Utils
 {
     public static class MetaDataUtil
     {
+        private const string HwidKey = "hwid";
+        
         /// <summary>
         /// Every call gets a fresh Metadata holding a single hwid entry.
         /// </summary>
-        private const string HwidKey = "hwid";
-        
         public static Metadata GetHwIdMetadata(string hwId)
         {
             Metadata metadata = new Metadata();
